@@ -233,9 +233,9 @@ public partial class IMDb
             //Checks whether is only one episode in selected season
             if (AmountOfEpisodes == 1)
             {
-                // This single-episode path still uses div[2]/div[2]/div[1], unlike the names,
-                // dates and descriptions paths.
-                string temp = _htmlEpisodesPage.DocumentNode.SelectSingleNode("//*[@id='episodes_content']/div[2]/div[2]/div[1]/div[1]/a/div/img").OuterHtml;
+                // A single episode stands in div[2]/div[1]/div, as for the names, dates and
+                // descriptions.
+                string temp = _htmlEpisodesPage.DocumentNode.SelectSingleNode("//*[@id='episodes_content']/div[2]/div[1]/div/div[1]/a/div/img").OuterHtml;
 
                 // Skips "src=" plus the opening quote, 5 characters, so the text starts at the
                 // URL.

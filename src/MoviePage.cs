@@ -102,9 +102,8 @@ public partial class IMDb
         {
             get
             {
-                // With no index this selects the first matching span, so the result depends on the
-                // same span as Name.
-                return HttpUtility.HtmlDecode(_htmlMainPage.DocumentNode.SelectSingleNode("//*[@id='overview-top']/h1/span").InnerText
+                // The second span of the heading holds the year in brackets; the first is the name.
+                return HttpUtility.HtmlDecode(_htmlMainPage.DocumentNode.SelectSingleNode("//*[@id='overview-top']/h1/span[2]").InnerText
                 .Replace("(", "").Replace(")", "").Trim());
             }
         }
@@ -122,7 +121,7 @@ public partial class IMDb
                 // Cuts from one character before the next dash to the end. For "PG - Drama - 2h",
                 // the first step leaves " Drama - 2h" and this leaves "Drama". Throws if no second
                 // dash remains.
-                return temp.Remove(temp.IndexOf("-") - 1, temp.Count() - temp.IndexOf("-") - 1).Trim();
+                return temp.Remove(temp.IndexOf("-") - 1, temp.Count() - temp.IndexOf("-") + 1).Trim();
             }
         }
 
