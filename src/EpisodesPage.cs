@@ -249,7 +249,10 @@ public partial class IMDb
                 using (WebResponse response = request.GetResponse())
                 using (System.IO.Stream responseStream = response.GetResponseStream())
                 {
-                    EpisodesCovers.Images.Add(Image.FromStream(responseStream));
+                    // The list draws its images later, so each keeps a copy in memory that stays open.
+                    System.IO.MemoryStream imageStream = new System.IO.MemoryStream();
+                    responseStream.CopyTo(imageStream);
+                    EpisodesCovers.Images.Add(Image.FromStream(imageStream));
                 }
             }
             else
@@ -269,7 +272,10 @@ public partial class IMDb
                     using (WebResponse response = request.GetResponse())
                     using (System.IO.Stream responseStream = response.GetResponseStream())
                     {
-                        EpisodesCovers.Images.Add(Image.FromStream(responseStream));
+                        // The list draws its images later, so each keeps a copy in memory that stays open.
+                        System.IO.MemoryStream imageStream = new System.IO.MemoryStream();
+                        responseStream.CopyTo(imageStream);
+                        EpisodesCovers.Images.Add(Image.FromStream(imageStream));
                     }
                 }
             }

@@ -69,9 +69,11 @@ public partial class IMDb
                     using (WebResponse response = request.GetResponse())
                     using (System.IO.Stream responseStream = response.GetResponseStream())
                     {
-                        // The image is decoded while the stream is still open, before the using
-                        // blocks dispose it.
-                        return Image.FromStream(responseStream);
+                        // An image reads its stream for as long as it lives, so it gets a copy in
+                        // memory that stays open after the using blocks dispose the response.
+                        System.IO.MemoryStream imageStream = new System.IO.MemoryStream();
+                        responseStream.CopyTo(imageStream);
+                        return Image.FromStream(imageStream);
                     }
                 }
                 catch
