@@ -96,24 +96,24 @@ public partial class IMDb
                 {
                     // Episode rows alternate between odd and even classes, so the count is the sum
                     // of both. SelectNodes returns null when nothing matches.
-                    HtmlAgilityPack.HtmlNodeCollection temp1 = _htmlEpisodesPage.DocumentNode.SelectNodes("//div[@class='list_item odd']");
-                    HtmlAgilityPack.HtmlNodeCollection temp2 = _htmlEpisodesPage.DocumentNode.SelectNodes("//div[@class='list_item even']");
-                    if (temp1 != null)
+                    HtmlAgilityPack.HtmlNodeCollection oddItems = _htmlEpisodesPage.DocumentNode.SelectNodes("//div[@class='list_item odd']");
+                    HtmlAgilityPack.HtmlNodeCollection evenItems = _htmlEpisodesPage.DocumentNode.SelectNodes("//div[@class='list_item even']");
+                    if (oddItems != null)
                     {
-                        if (temp2 != null)
+                        if (evenItems != null)
                         {
-                            return temp1.Count + temp2.Count;
+                            return oddItems.Count + evenItems.Count;
                         }
                         else
                         {
-                            return temp1.Count;
+                            return oddItems.Count;
                         }
                     }
                     else
                     {
                         // When both collections are null this throws, and the catch returns 0
                         // after showing the message.
-                        return temp2.Count;
+                        return evenItems.Count;
                     }
                 }
                 catch
