@@ -235,16 +235,16 @@ public partial class IMDb
             {
                 // A single episode stands in div[2]/div[1]/div, as for the names, dates and
                 // descriptions.
-                string temp = _htmlEpisodesPage.DocumentNode.SelectSingleNode("//*[@id='episodes_content']/div[2]/div[1]/div/div[1]/a/div/img").OuterHtml;
+                string source = _htmlEpisodesPage.DocumentNode.SelectSingleNode("//*[@id='episodes_content']/div[2]/div[1]/div/div[1]/a/div/img").OuterHtml;
 
                 // Skips "src=" plus the opening quote, 5 characters, so the text starts at the
                 // URL.
-                temp = temp.Remove(0, temp.IndexOf("src=") + 5);
+                source = source.Remove(0, source.IndexOf("src=") + 5);
                 // Removes from the closing quote (one character before ">") to the end. This
                 // assumes src is the last attribute and the tag ends in a plain ">".
-                temp = temp.Remove(temp.IndexOf(">") - 1, temp.Count() - temp.IndexOf(">") + 1);
+                source = source.Remove(source.IndexOf(">") - 1, source.Count() - source.IndexOf(">") + 1);
 
-                WebRequest request = WebRequest.Create(temp);
+                WebRequest request = WebRequest.Create(source);
 
                 using (WebResponse response = request.GetResponse())
                 using (System.IO.Stream responseStream = response.GetResponseStream())
@@ -261,13 +261,13 @@ public partial class IMDb
                 // throws out of the method and discards the list.
                 for (int i = 0; i < AmountOfEpisodes; i++)
                 {
-                    string temp = _htmlEpisodesPage.DocumentNode.SelectSingleNode(string.Format("//*[@id='episodes_content']/div[2]/div[2]/div[{0}]/div[1]/a/div/img", i + 1)).OuterHtml;
+                    string source = _htmlEpisodesPage.DocumentNode.SelectSingleNode(string.Format("//*[@id='episodes_content']/div[2]/div[2]/div[{0}]/div[1]/a/div/img", i + 1)).OuterHtml;
                     //Removes first part
-                    temp = temp.Remove(0, temp.IndexOf("src=") + 5);
+                    source = source.Remove(0, source.IndexOf("src=") + 5);
                     //Removes tail with link
-                    temp = temp.Remove(temp.IndexOf(">") - 1, temp.Count() - temp.IndexOf(">") + 1);
+                    source = source.Remove(source.IndexOf(">") - 1, source.Count() - source.IndexOf(">") + 1);
 
-                    WebRequest request = WebRequest.Create(temp);
+                    WebRequest request = WebRequest.Create(source);
 
                     using (WebResponse response = request.GetResponse())
                     using (System.IO.Stream responseStream = response.GetResponseStream())
